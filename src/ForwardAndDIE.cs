@@ -36,9 +36,8 @@ public class ForwardAndDIE : MonoBehaviour
             }
             else
             {
-                // isHurt stays false, so movement toward currentSpawn starts again after the jump.
                 transform.position = finalDestinationSpawn.transform.position;
-                isHurt = false;
+                isHurt = true;
             }
         }
     }

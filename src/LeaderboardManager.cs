@@ -121,7 +121,7 @@ public class LeaderboardManager : MonoBehaviour
             string leaderboardString = PlayerPrefs.GetString("Person " + i);
 			
             // Split the string into an array so we can access it's data
-            string[] leaderboardSplit = leaderboardString.Split('-');
+            string[] leaderboardSplit = leaderboardString.Split('-', 2);
 
             // This if-statement prevents an empty string from being saved off as an actual leaderboard entry
             if(leaderboardSplit[0] != "")

@@ -12,10 +12,9 @@ public class LeaderboardScoreDisplayer : MonoBehaviour
 
     private void Awake()
     {
-        // scores needs at least as many text entries as the leaderboard has.
         for(int i=0;i < LeaderboardManager.highScoreLeaderboard.Count; i++)
         {
-            if (i >= LeaderboardManager.highScoreLeaderboard.Count) { break; }
+            if (i >= scores.Length) { break; }
             scores[i].gameObject.SetActive(true);
             scores[i].text=LeaderboardManager.highScoreLeaderboard[i].name + ": " + LeaderboardManager.highScoreLeaderboard[i].score;
         }

@@ -73,7 +73,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// View indices: 0 is default, 1 table, 2 ToolShelf1, 3 ToolShelf2. Throwing also uses index 5,
+    /// View indices: 0 is default, 1 table, 2 ToolShelf1, 3 ToolShelf2, 4 Window. Throwing also uses index 5,
     /// so views needs at least six entries.
     /// </summary>
     private void OnTriggerEnter(Collider collider)
@@ -96,6 +96,13 @@ public class PlayerController : MonoBehaviour
         {
             Debug.Log("Table Nearby");
             smoothCamSc.currentView = smoothCamSc.views[1];
+            objectCollidedWith = collider.gameObject;
+        }
+
+        if (collider.gameObject.tag == "Window")
+        {
+            Debug.Log("Window Nearby");
+            smoothCamSc.currentView = smoothCamSc.views[4];
             objectCollidedWith = collider.gameObject;
         }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TMPro;
 /// <summary>
-/// Shows its own score field, which is separate from LeaderboardManager.score.
+/// Shows the game's score, LeaderboardManager.score; its own score field is not used.
 /// </summary>
 public class ScoreManager : MonoBehaviour
 {
@@ -17,6 +17,6 @@ public class ScoreManager : MonoBehaviour
 
     void Update()
     {
-        scoreText.text = "Score: " + score;
+        scoreText.text = "Score: " + LeaderboardManager.score;
     }
 }
