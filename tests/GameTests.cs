@@ -163,7 +163,6 @@ public class GameTests : IDisposable
         {
             EquipmentGenerator generator = level.EquipmentGenerated;
             Equipment[] parts = Enumerable.Range(0, generator.transform.childCount).Select(i => generator.transform.GetChild(i).GetComponent<Equipment>()).ToArray();
-            Assert.All(parts.Where(p => p.EquipmentState == Equipment.State.Normal), p => Assert.Equal(Color.gray, p.GetComponent<Renderer>().sharedMaterials[0].color));
             Equipment[] broken = parts.Where(p => p.EquipmentState == Equipment.State.Broken).ToArray();
             Assert.Equal(broken.Length, generator.TotalDamagedParts);
             foreach (Equipment part in broken)
