@@ -58,8 +58,7 @@ namespace UnityEngine
         const float width = 800, height = 600;
         public float fieldOfView = 60;
 
-        public static Camera main => Engine.objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Active<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 
         float Slope => MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 
@@ -116,7 +115,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             direction = direction.normalized;
-            foreach (Collider c in Colliders().Where(c => (layerMask >> c.gameObject.layer & 1) != 0))
+            foreach (Collider c in Engine.Active<Collider>().Where(c => (layerMask >> c.gameObject.layer & 1) != 0))
             {
                 Vector3 o = c.transform.InverseTransformPoint(origin), d = c.transform.InverseTransformVector(direction);
                 float near = float.NegativeInfinity, far = maxDistance, h = c.extent;
@@ -140,19 +139,17 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        static IEnumerable<Collider> Colliders() => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>());
-
         internal static void Reset() => touching.Clear();
 
         // Moves the bodies, then tells a trigger and a body with a Rigidbody when they start or stop overlapping.
         internal static void Step()
         {
-            foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null))
+            foreach (Rigidbody body in Engine.Active<Rigidbody>())
             {
                 if (body.useGravity) body.velocity += gravity * Time.deltaTime;
                 body.transform.position += body.velocity * Time.deltaTime;
             }
-            List<(Collider c, Vector3 min, Vector3 max, bool body)> boxes = Colliders().Select(c =>
+            List<(Collider c, Vector3 min, Vector3 max, bool body)> boxes = Engine.Active<Collider>().Select(c =>
             {
                 float h = c.extent;
                 Vector3[] corners = Enumerable.Range(0, 8).Select(i => c.transform.TransformPoint(

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,15 +24,7 @@ namespace UnityEngine
         // The object and its children go at the end of the frame.
         public static void Destroy(Object obj) => Engine.doomed.Add(obj as GameObject ?? (obj as Component).gameObject);
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject g in Engine.objects)
-            {
-                T found = g.activeInHierarchy ? g.GetComponent<T>() : null;
-                if (found != null) return found;
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => Engine.Active<T>().FirstOrDefault();
 
         public static void DontDestroyOnLoad(Object target) => (target as GameObject).kept = true;
     }
