@@ -121,7 +121,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Quaternion localRotation { get => localRot; set => localRot = value.normalized; }
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
