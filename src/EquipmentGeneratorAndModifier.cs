@@ -135,8 +135,8 @@ public class EquipmentGenerator : MonoBehaviour
             }
             
             randomChosenParts.Add(counter);
-            // The roll is a position in the level's damageType array; the switch below reads
-            // positions 0, 1 and 2 as crack, hole and dent.
+            // The roll is a position in the level's damageType array; the switch below reads the
+            // damage type listed there.
             int temp = UnityEngine.Random.Range(0, damagePerLevelTable.damagePerLevelTable[level].damageType.Length);
             randomDamageChosen.Add(temp);
         }
@@ -156,21 +156,21 @@ public class EquipmentGenerator : MonoBehaviour
 
 
 
-                // Magenta stays only if the roll is outside 0 to 2. temp1 then keeps the previous
+                // Magenta stays only if the listed type is None. temp1 then keeps the previous
                 // part's prefab, or stays null on the first damaged part.
                 Color color = Color.magenta;
                 
-                switch (temp)
+                switch (damagePerLevelTable.damagePerLevelTable[level].damageType[temp])
                 {
-                    case 0:
+                    case Equipment.DamageType.Crack:
                         temp1 = equipmentData.equipmentParts[(int)equipmentType].crackParts[i];
                         color = Color.cyan;
                         break;
-                    case 1:
+                    case Equipment.DamageType.Hole:
                         temp1 = equipmentData.equipmentParts[(int)equipmentType].holeParts[i];
                         color = Color.yellow;
                         break;
-                    case 2:
+                    case Equipment.DamageType.Dent:
                         temp1 = equipmentData.equipmentParts[(int)equipmentType].dentParts[i];
                         color = Color.green;
                         break;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class PersonScore : System.IComparable
@@ -103,8 +104,8 @@ public class LeaderboardManager : MonoBehaviour
     }
     
     /// <summary>
-    /// A name holding '-' splits into extra parts, and the part after the first '-' is parsed as
-    /// the score.
+    /// The score is the whole number that ends the entry after a '-' of its own, so a name may hold
+    /// '-' and a score may be negative.
     /// </summary>
     public static void LoadAllHighScores()
     {
@@ -121,7 +122,8 @@ public class LeaderboardManager : MonoBehaviour
             string leaderboardString = PlayerPrefs.GetString("Person " + i);
 			
             // Split the string into an array so we can access it's data
-            string[] leaderboardSplit = leaderboardString.Split('-', 2);
+            Match entry = Regex.Match(leaderboardString, @"^(.*?)-(-?\d+)$");
+            string[] leaderboardSplit = { entry.Groups[1].Value, entry.Groups[2].Value };
 
             // This if-statement prevents an empty string from being saved off as an actual leaderboard entry
             if(leaderboardSplit[0] != "")

@@ -241,11 +241,12 @@ public class GameTests : IDisposable
         LeaderboardManager.AddPersonToScoreboard("Ann", 50);
         LeaderboardManager.AddPersonToScoreboard("Bob", 200);
         LeaderboardManager.AddPersonToScoreboard("Ann", 150);
-        Assert.Equal("Ann:150 Bob:200", string.Join(" ", LeaderboardManager.highScoreLeaderboard.Select(p => p.name + ":" + p.score)));
+        LeaderboardManager.AddPersonToScoreboard("Jo-Ann", -20);
+        Assert.Equal("Ann:150 Bob:200 Jo-Ann:-20", string.Join(" ", LeaderboardManager.highScoreLeaderboard.Select(p => p.name + ":" + p.score)));
         LeaderboardManager.SaveAllHighScores();
         LeaderboardManager.highScoreLeaderboard.Clear();
         LeaderboardManager.LoadAllHighScores();
-        Assert.Equal("Bob:200 Ann:150", string.Join(" ", LeaderboardManager.highScoreLeaderboard.Select(p => p.name + ":" + p.score)));
+        Assert.Equal("Bob:200 Ann:150 Jo-Ann:-20", string.Join(" ", LeaderboardManager.highScoreLeaderboard.Select(p => p.name + ":" + p.score)));
     }
 
     [Fact]
@@ -298,6 +299,16 @@ public class GameTests : IDisposable
             }
         }
         Assert.Equal(new[] { table.damagePerLevelTable[3].minDamagedParts, table.damagePerLevelTable[3].maxDamagedParts - 1 }, counts.OrderBy(c => c));
+        // Only the level's listed damage types spawn, in any order and number.
+        table = ScriptableObject.CreateInstance<DamagePerLevelTableScriptableObject>();
+        table.damagePerLevelTable = new[] { new DamagePerLevelTable { minDamagedParts = 3, maxDamagedParts = 4,
+            damageType = Enumerable.Repeat(Equipment.DamageType.Dent, 4).ToArray() } };
+        for (int i = 0; i < 20; i++)
+        {
+            Transform generator = Object.Instantiate(((GameObject[])Get(level, "equipmentGeneratorPrefabs"))[i % 3], Vector3.zero, Quaternion.identity).transform;
+            generator.GetComponent<EquipmentGenerator>().Generate(Vector3.zero, 0, new[] { Find<AudioSource>("CustomerHello") }, table);
+            Assert.Equal(3, Enumerable.Range(0, generator.childCount).Count(c => generator.GetChild(c).GetComponent<Equipment>().EquipmentDamageType == Equipment.DamageType.Dent));
+        }
     }
 
     [Fact]
