@@ -284,12 +284,13 @@ public class GameTests : IDisposable
         Play("Shop", "wait 0.1");
         LevelManager level = Find<LevelManager>("Workbench");
         var table = (DamagePerLevelTableScriptableObject)Get(level, "damagePerLevelTable");
+        var prefabs = (GameObject[])Get(level, "equipmentGeneratorPrefabs");
+        var sounds = new[] { Find<AudioSource>("CustomerHello") };
         var counts = new System.Collections.Generic.HashSet<int>();
         for (int i = 0; i < 100; i++)
         {
-            GameObject prefab = ((GameObject[])Get(level, "equipmentGeneratorPrefabs"))[i % 3];
-            EquipmentGenerator generator = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity).GetComponent<EquipmentGenerator>();
-            generator.Generate(Vector3.zero, 3, new[] { Find<AudioSource>("CustomerHello") }, table);
+            EquipmentGenerator generator = Object.Instantiate(prefabs[i % 3], Vector3.zero, Quaternion.identity).GetComponent<EquipmentGenerator>();
+            generator.Generate(Vector3.zero, 3, sounds, table);
             counts.Add(generator.TotalDamagedParts);
             for (int c = 0; c < generator.transform.childCount; c++)
             {
@@ -305,8 +306,8 @@ public class GameTests : IDisposable
             damageType = Enumerable.Repeat(Equipment.DamageType.Dent, 4).ToArray() } };
         for (int i = 0; i < 20; i++)
         {
-            Transform generator = Object.Instantiate(((GameObject[])Get(level, "equipmentGeneratorPrefabs"))[i % 3], Vector3.zero, Quaternion.identity).transform;
-            generator.GetComponent<EquipmentGenerator>().Generate(Vector3.zero, 0, new[] { Find<AudioSource>("CustomerHello") }, table);
+            Transform generator = Object.Instantiate(prefabs[i % 3], Vector3.zero, Quaternion.identity).transform;
+            generator.GetComponent<EquipmentGenerator>().Generate(Vector3.zero, 0, sounds, table);
             Assert.Equal(3, Enumerable.Range(0, generator.childCount).Count(c => generator.GetChild(c).GetComponent<Equipment>().EquipmentDamageType == Equipment.DamageType.Dent));
         }
     }
