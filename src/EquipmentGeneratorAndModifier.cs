@@ -126,66 +126,66 @@ public class EquipmentGenerator : MonoBehaviour
         List<int> randomDamageChosen = new List<int>();
         for (int i = 0; i < ammountOfDamagedParts; i++)
         {
-            int counter = UnityEngine.Random.Range(0, totalPartCount);
+            int partIndex = UnityEngine.Random.Range(0, totalPartCount);
             
             // This re-roll never ends if the damaged count exceeds totalPartCount.
-            while (randomChosenParts.Contains(counter))
+            while (randomChosenParts.Contains(partIndex))
             {
-                counter = UnityEngine.Random.Range(0, totalPartCount);
+                partIndex = UnityEngine.Random.Range(0, totalPartCount);
             }
             
-            randomChosenParts.Add(counter);
+            randomChosenParts.Add(partIndex);
             // The roll is a position in the level's damageType array; the switch below reads the
             // damage type listed there.
-            int temp = UnityEngine.Random.Range(0, damagePerLevelTable.damagePerLevelTable[level].damageType.Length);
-            randomDamageChosen.Add(temp);
+            int damageIndex = UnityEngine.Random.Range(0, damagePerLevelTable.damagePerLevelTable[level].damageType.Length);
+            randomDamageChosen.Add(damageIndex);
         }
 
         // Damage rolls are used in ascending part order. They are independent random values, so
         // sorting the parts does not bias them.
         randomChosenParts.Sort();
 
-        GameObject temp1 = null;
-        int counter2 = 0;
+        GameObject partPrefab = null;
+        int damageRollIndex = 0;
         for (int i = 0; i < totalPartCount; i++)
         {
             if (randomChosenParts.Contains(i))
             {
                 TotalDamagedParts++;
-                int temp = randomDamageChosen[counter2];
+                int damageIndex = randomDamageChosen[damageRollIndex];
 
 
 
-                // Magenta stays only if the listed type is None. temp1 then keeps the previous
+                // Magenta stays only if the listed type is None. partPrefab then keeps the previous
                 // part's prefab, or stays null on the first damaged part.
                 Color color = Color.magenta;
                 
-                switch (damagePerLevelTable.damagePerLevelTable[level].damageType[temp])
+                switch (damagePerLevelTable.damagePerLevelTable[level].damageType[damageIndex])
                 {
                     case Equipment.DamageType.Crack:
-                        temp1 = equipmentData.equipmentParts[(int)equipmentType].crackParts[i];
+                        partPrefab = equipmentData.equipmentParts[(int)equipmentType].crackParts[i];
                         color = Color.cyan;
                         break;
                     case Equipment.DamageType.Hole:
-                        temp1 = equipmentData.equipmentParts[(int)equipmentType].holeParts[i];
+                        partPrefab = equipmentData.equipmentParts[(int)equipmentType].holeParts[i];
                         color = Color.yellow;
                         break;
                     case Equipment.DamageType.Dent:
-                        temp1 = equipmentData.equipmentParts[(int)equipmentType].dentParts[i];
+                        partPrefab = equipmentData.equipmentParts[(int)equipmentType].dentParts[i];
                         color = Color.green;
                         break;
                 }
 
                 // Stops at the last index so the lookup above never runs past the damage list.
-                if (counter2 < randomChosenParts.Count - 1)
+                if (damageRollIndex < randomChosenParts.Count - 1)
                 {
-                    counter2++;
+                    damageRollIndex++;
                 }
                 
                 // Each part keeps the prefab's own offset added to spawnPoint and is parented
                 // here, so it moves with and is destroyed with this generator.
-                GameObject tempItem = Instantiate(temp1, temp1.transform.position + spawnPoint, temp1.transform.rotation, transform);
-                Renderer render = tempItem.GetComponent<Renderer>();
+                GameObject spawnedPart = Instantiate(partPrefab, partPrefab.transform.position + spawnPoint, partPrefab.transform.rotation, transform);
+                Renderer render = spawnedPart.GetComponent<Renderer>();
 
                 // Reading materials gives this renderer its own copies, so tinting does not change
                 // the shared assets. The shader needs a _BaseColor property.
@@ -196,9 +196,9 @@ public class EquipmentGenerator : MonoBehaviour
             }
             else
             {
-                temp1 = equipmentData.equipmentParts[(int)equipmentType].normalParts[i];
+                partPrefab = equipmentData.equipmentParts[(int)equipmentType].normalParts[i];
                 
-                Instantiate(temp1, temp1.transform.position + spawnPoint, temp1.transform.rotation, transform);
+                Instantiate(partPrefab, partPrefab.transform.position + spawnPoint, partPrefab.transform.rotation, transform);
             }
         }
 

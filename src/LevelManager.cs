@@ -123,9 +123,9 @@ public class LevelManager : MonoBehaviour
 
         equipmentGeneratorPrefab = equipmentGeneratorPrefabs[whichGeneratorAreWeUsing];
         
-        GameObject temp =
+        GameObject generatorObject =
             Instantiate(equipmentGeneratorPrefab, spawnPoint.transform.position, Quaternion.identity);
-        equipmentGenerated = temp.GetComponent<EquipmentGenerator>();
+        equipmentGenerated = generatorObject.GetComponent<EquipmentGenerator>();
         // level starts at 1, so table entry 0 is never used by this call.
         equipmentGenerated.Generate(spawnPoint.transform.position, level, customerSounds, damagePerLevelTable);
     }
